@@ -5,7 +5,7 @@ using Xunit;
 namespace Licensing
 {
     /// <summary>
-    /// Generating a licence serial (job 1).
+    /// Generating a licence serial (job 1) and reading the machine's id (job 3).
     /// </summary>
     public class GDLicenseTests
     {
@@ -25,6 +25,15 @@ namespace Licensing
         public void FormatLicenseKeyTruncatesAndGroups()
         {
             Assert.Equal("0123-4567-89AB-CDEF-0123-4567-89AB", GDLicenseHelpers.FormatLicenseKey("0123456789abcdef0123456789abcdef"));
+        }
+
+        /// <summary>
+        /// The machine's hardware id is read (job 3).
+        /// </summary>
+        [Fact]
+        public void UniqueMachineIdIsRead()
+        {
+            Assert.NotEmpty(GDLicenseHelpers.UniqueMachineId());
         }
     }
 
