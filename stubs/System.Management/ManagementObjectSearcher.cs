@@ -32,7 +32,7 @@ namespace System.Management
             if (this.className.Equals("Win32_BIOS", StringComparison.OrdinalIgnoreCase))
             {
                 ManagementObject bios = new ManagementObject();
-                bios.Properties["SerialNumber"] = File.ReadAllText("/etc/machine-id").Trim();
+                bios.properties["SerialNumber"] = File.ReadAllText("/etc/machine-id").Trim();
                 yield return bios;
             }
         }
@@ -43,7 +43,7 @@ namespace System.Management
     /// </summary>
     public class ManagementObject
     {
-        internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        internal readonly Dictionary<string, object> properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Gets the value of a property; null where the object lacks it.
@@ -54,7 +54,7 @@ namespace System.Management
             get
             {
                 object value;
-                this.Properties.TryGetValue(propertyName, out value);
+                this.properties.TryGetValue(propertyName, out value);
                 return value;
             }
         }
