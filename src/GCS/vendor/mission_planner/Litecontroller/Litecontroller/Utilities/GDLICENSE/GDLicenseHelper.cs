@@ -19,8 +19,7 @@ namespace Licensing
 
             foreach (ManagementObject queryObject in searcher.Get())
             {
-                object handleSerialnumber = queryObject["SerialNumber"];
-                id.Append(Convert.ToString(handleSerialnumber));
+                id.Append(Convert.ToString(queryObject["SerialNumber"]));
             }
             return id.ToString();
         }
